@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// iOS interstitial provider whose members do nothing, so it never raises events.
+/// </summary>
+public class ChartBoostInterstitialIOsAdProvider : AAdProvider {
+
+    public override void Init(int priority)
+    {
+
+    }
+
+    public override void Fetch()
+    {
+
+    }
+
+    public override void Show()
+    {
+
+    }
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// NGUI click target that forwards taps to the runner's jump.
+/// </summary>
+public class MaxJumpOnClick : MonoBehaviour {
+
+    private void OnClick() {
+        SingletonMonoBehaviour<Max>.Instance.Jump();
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Pauses the game when the button is clicked.
+/// </summary>
+public class PauseBtn : MonoBehaviour
+{
+	void OnClick()
+	{
+		SingletonMonoBehaviour<GameManager>.Instance.PauseGame();
+	}
+}
