@@ -1,0 +1,10 @@
+/// <summary>
+/// Shares the player's score on their Facebook feed.
+/// </summary>
+public class FacebookUtils
+{
+	public static void Share(int score)
+	{
+		FB.Feed(linkName: "New best run", linkDescription: "I just scored " + score + " points! Can you beat it?");
+	}
+}
