@@ -5,6 +5,6 @@ public class FacebookUtils
 {
 	public static void Share(int score)
 	{
-		FB.Feed(linkName: "New best run", linkDescription: "I just scored " + score + " points! Can you beat it?");
+		FB.Feed(linkName: "My run", linkDescription: "I just scored " + score + " points! Can you beat it?");
 	}
 }

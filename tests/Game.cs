@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// One game as host/ runs it, with a save folder of its own and what the game prints kept.
+/// </summary>
+public class Game
+{
+	public readonly Session Session;
+	public readonly StringWriter Printed = new StringWriter();
+
+	public Game(int seed = 1)
+	{
+		Console.SetOut(Printed);
+		Session = new Session(seed, NewSaveFolder());
+	}
+
+	public static string NewSaveFolder()
+	{
+		return Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
+	}
+
+	/// <summary>
+	/// Runs the commands and returns the screen's state after the last one.
+	/// </summary>
+	public string Do(params string[] commands)
+	{
+		string status = "";
+		foreach (string command in commands)
+		{
+			status = Session.Run(command);
+		}
+		return status;
+	}
+
+	/// <summary>
+	/// From the title to a run that has started, as a first-time player does it.
+	/// </summary>
+	public string StartRun()
+	{
+		Assert.Contains("[TapToPlay]", Do("click Play", "wait 1"));
+		return Do("click TapToPlay", "click TapToPlay");
+	}
+
+	public static int Number(string status, string label)
+	{
+		int start = status.IndexOf(label + "=\"") + label.Length + 2;
+		return int.Parse(status.Substring(start, status.IndexOf('"', start) - start));
+	}
+}
