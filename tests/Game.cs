@@ -11,10 +11,10 @@ public class Game
 	public readonly Session Session;
 	public readonly StringWriter Printed = new StringWriter();
 
-	public Game(int seed = 1)
+	public Game(int seed = 1, string saveFolder = null)
 	{
 		Console.SetOut(Printed);
-		Session = new Session(seed, NewSaveFolder());
+		Session = new Session(seed, saveFolder ?? NewSaveFolder());
 	}
 
 	public static string NewSaveFolder()
@@ -42,6 +42,17 @@ public class Game
 	{
 		Assert.Contains("[TapToPlay]", Do("click Play", "wait 1"));
 		return Do("click TapToPlay", "click TapToPlay");
+	}
+
+	/// <summary>
+	/// Puts a pool item where Max is, as ObstacleManager spawns it, and runs one frame.
+	/// </summary>
+	public Transform PutOnMax(string name)
+	{
+		Transform item = JMHelper.SpawnFromPool("Pool", name);
+		item.position = Max.Instance.transform.position;
+		Session.Wait(Session.FrameTime);
+		return item;
 	}
 
 	public static int Number(string status, string label)

@@ -20,7 +20,7 @@ namespace UnityEngine
 		private static readonly List<Coroutine> sCoroutines = new List<Coroutine>();
 		private static readonly List<Timer> sTimers = new List<Timer>();
 		private static readonly List<Object> sToDestroy = new List<Object>();
-		private static readonly Dictionary<string, MethodInfo> sMethods = new Dictionary<string, MethodInfo>();
+		private static readonly Dictionary<(Type, string), MethodInfo> sMethods = new Dictionary<(Type, string), MethodInfo>();
 		private static HashSet<long> sTouching = new HashSet<long>();
 		private static double sTime;
 		private static int sFrame;
@@ -215,8 +215,7 @@ namespace UnityEngine
 		// Messages are looked up by name from the most derived type up, private ones included.
 		private static MethodInfo Find(Type type, string methodName)
 		{
-			string key = type.FullName + ":" + methodName;
-			if (sMethods.TryGetValue(key, out MethodInfo found))
+			if (sMethods.TryGetValue((type, methodName), out MethodInfo found))
 			{
 				return found;
 			}
@@ -231,7 +230,7 @@ namespace UnityEngine
 					}
 				}
 			}
-			sMethods[key] = found;
+			sMethods[(type, methodName)] = found;
 			return found;
 		}
 

@@ -276,7 +276,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Transform : Component
+	public class Transform : Component, IEnumerable
 	{
 		private Transform mParent;
 		private readonly List<Transform> mChildren = new List<Transform>();
@@ -307,6 +307,12 @@ namespace UnityEngine
 		internal IList<Transform> Children
 		{
 			get { return mChildren; }
+		}
+
+		// As in the engine, a transform enumerates its children.
+		public IEnumerator GetEnumerator()
+		{
+			return new List<Transform>(mChildren).GetEnumerator();
 		}
 
 		internal void SetParentKeepingLocal(Transform value)
