@@ -55,6 +55,14 @@ public class Game
 		return item;
 	}
 
+	/// <summary>
+	/// How many times the game has printed the text.
+	/// </summary>
+	public int Times(string text)
+	{
+		return Printed.ToString().Split(text).Length - 1;
+	}
+
 	public static int Number(string status, string label)
 	{
 		int start = status.IndexOf(label + "=\"") + label.Length + 2;

@@ -215,4 +215,205 @@ public class JobTests
 		Assert.False(manager.GamePlaying);
 		Assert.StartsWith("[GameOver]", game.Session.Status());
 	}
+
+	[Fact]
+	public void Game_over_explodes_the_group_shows_the_score_keeps_the_best_and_vibrates_with_sound()
+	{
+		if (Isolated.InOwnProcess(this)) return;
+		// A first launch of the program: a run, its continue, and the game over after it.
+		string saveFolder = Game.NewSaveFolder();
+		string first = Isolated.Host(saveFolder, 1, "click Play", "wait 1", "click TapToPlay", "click TapToPlay", "wait 30", "click Continue", "wait 30");
+		string last = first.Substring(first.LastIndexOf("\n[GameOver]") + 1);
+		Assert.Equal(Game.Number(last, "GameOverScore"), Game.Number(last, "Best"));
+		Assert.Contains("[Handheld] vibrated", first);
+
+		// The next launch, with sound off: a shorter run.
+		Game game = new Game(1, saveFolder);
+		game.Do("click Sound", "click Play", "wait 2");
+		while (GameManager.Instance.GamePlaying) game.Session.Wait(Session.FrameTime);
+		List<Obstacle> exploded = new List<Obstacle>();
+		foreach (Transform item in GameObject.Find("Pool").transform)
+		{
+			Obstacle obstacle = item.GetComponent<Obstacle>();
+			if (item.gameObject.activeSelf && obstacle != null && obstacle.HasExploded) exploded.Add(obstacle);
+		}
+		Assert.True(exploded.Count > 1);
+		exploded.ForEach(o => Assert.All(o.NearByObstacles, n => Assert.True(n == null || n.HasExploded)));
+		Assert.True(Max.Instance.IsDead);
+		Assert.Equal("ko", Max.Instance.MaxVisual.GetComponent<SkeletonAnimation>().state.Current);
+
+		string status = game.Do("wait 2");
+		exploded.ForEach(o => Assert.False(o.gameObject.activeSelf));
+		Assert.Equal(Scene.FloorLevel, Max.Instance.transform.localPosition.y);
+		Assert.StartsWith("[GameOver]", status);
+		Assert.Equal(GameManager.Instance.Score, Game.Number(status, "GameOverScore"));
+		Assert.True(GameManager.Instance.Score < Game.Number(last, "Best"));
+		Assert.Equal(Game.Number(last, "Best"), Game.Number(status, "Best"));
+		Assert.DoesNotContain("vibrated", game.Printed.ToString());
+	}
+
+	[Fact]
+	public void Pause_stops_play_and_resume_counts_down_to_the_old_speed()
+	{
+		if (Isolated.InOwnProcess(this)) return;
+		Game game = new Game();
+		ObstacleManager.Instance.Generation = false;
+		game.StartRun();
+		game.Do("wait 3");
+		GameManager manager = GameManager.Instance;
+		SkeletonAnimation animation = Max.Instance.MaxVisual.GetComponent<SkeletonAnimation>();
+		float speed = manager.ScrollingSpeed;
+		string paused = game.Do("click PauseBtn");
+		Assert.StartsWith("[Pause] PauseScore=\"" + manager.Score + "\"", paused);
+		Assert.Equal(0, manager.ScrollingSpeed);
+		Assert.Equal(0, animation.timeScale);
+		Assert.Equal(paused, game.Do("wait 2"));
+
+		Assert.Contains("Countdown=\"3\"", game.Do("click Resume"));
+		Assert.Contains("Countdown=\"2\"", game.Do("wait 1"));
+		Assert.Contains("Countdown=\"1\"", game.Do("wait 1"));
+		Assert.False(manager.GamePlaying);
+		Assert.Contains("Countdown=\"GO !\"", game.Do("wait 1"));
+		Assert.True(manager.GamePlaying);
+		Assert.Equal(speed, manager.ScrollingSpeed, 0.5f);
+		Assert.Equal(1.5f, animation.timeScale);
+		Assert.DoesNotContain("Countdown", game.Do("wait 1.1"));
+	}
+
+	[Fact]
+	public void Continue_after_a_video_the_run_goes_on_once()
+	{
+		if (Isolated.InOwnProcess(this)) return;
+		Game game = new Game();
+		game.StartRun();
+		string over = game.Do("wait 30");
+		Assert.StartsWith("[GameOver] ContinueLabel=\"Continue\"", over);
+		Assert.Equal(-450, GameObject.Find("Restart").transform.localPosition.x);
+		Assert.Equal(450, GameObject.Find("Share").transform.localPosition.x);
+
+		Assert.StartsWith("[InGame]", game.Do("click Continue"));
+		Assert.Contains("[AdColony] showing a video", game.Printed.ToString());
+		Assert.Null(AudioController.CurrentMusic);
+		game.Do("wait 1");
+		Assert.Equal("MainMusic", AudioController.CurrentMusic);
+		Assert.Contains("Countdown=\"3\"", game.Session.Status());
+		Assert.Equal(Max.MAX_POSITION, Max.Instance.transform.localPosition.x);
+		game.Do("wait 3");
+		Assert.True(GameManager.Instance.GamePlaying);
+		SkeletonAnimation animation = Max.Instance.MaxVisual.GetComponent<SkeletonAnimation>();
+		Assert.Equal("running", animation.state.Current);
+		Assert.Equal(1.5f, animation.timeScale);
+
+		while (GameManager.Instance.GamePlaying) game.Session.Wait(Session.FrameTime);
+		Assert.DoesNotContain("Continue", game.Do("wait 1"));
+		Assert.Equal(-200, GameObject.Find("Restart").transform.localPosition.x);
+		Assert.Equal(200, GameObject.Find("Share").transform.localPosition.x);
+		Assert.Equal("Continue is not clickable", game.Do("click Continue").Split('\n')[0]);
+	}
+
+	[Fact]
+	public void Restart_empties_the_pool_resets_max_and_starts_a_new_run()
+	{
+		if (Isolated.InOwnProcess(this)) return;
+		Game game = new Game();
+		game.StartRun();
+		Assert.StartsWith("[GameOver]", game.Do("wait 30"));
+		Assert.StartsWith("[TapToPlay]", game.Do("click Restart"));
+		foreach (Transform item in GameObject.Find("Pool").transform) Assert.False(item.gameObject.activeSelf);
+		Assert.False(Max.Instance.IsDead);
+		Assert.Equal(0, Max.Instance.CoinCount);
+		Assert.Equal("running", Max.Instance.MaxVisual.GetComponent<SkeletonAnimation>().state.Current);
+
+		Assert.StartsWith("[InGame] Score=\"0\"", game.Do("wait 1"));
+		Assert.True(GameManager.Instance.GamePlaying);
+		Assert.Equal(0, GameManager.Instance.NumberOfContinue);
+		Assert.True(Game.Number(game.Do("wait 3"), "Score") > 0);
+	}
+
+	[Fact]
+	public void Sound_and_music_toggle_tint_set_their_volumes_and_are_restored_at_the_next_launch()
+	{
+		if (Isolated.InOwnProcess(this)) return;
+		string saveFolder = Game.NewSaveFolder();
+		Isolated.Host(saveFolder, 1, "click Sound", "click Music");
+
+		Game game = new Game(1, saveFolder);
+		UISprite sound = GameObject.Find("Sound").GetComponent<UISprite>();
+		UISprite music = GameObject.Find("Music").GetComponent<UISprite>();
+		Assert.False(Params.Instance.SoundEnabled);
+		Assert.False(Params.Instance.MusicEnabled);
+		Assert.Equal(0, AudioController.GetCategoryVolume("SFX"));
+		Assert.Equal(0, AudioController.GetCategoryVolume("Music"));
+		Assert.Equal(new Color(0.4f, 0.4f, 0.4f, 1f), sound.color);
+		Assert.Equal(new Color(0.4f, 0.4f, 0.4f, 1f), music.color);
+
+		AudioController.StopMusic();
+		game.Do("click Sound", "click Music");
+		Assert.True(Params.Instance.SoundEnabled);
+		Assert.True(Params.Instance.MusicEnabled);
+		Assert.Equal(1, AudioController.GetCategoryVolume("SFX"));
+		Assert.Equal(0.5f, AudioController.GetCategoryVolume("Music"));
+		Assert.Equal(Color.white, sound.color);
+		Assert.Equal(Color.white, music.color);
+		Assert.Equal("MainMusic", AudioController.CurrentMusic);
+	}
+
+	[Fact]
+	public void Ads_the_test_buttons_fetch_and_show_and_the_best_network_is_used()
+	{
+		if (Isolated.InOwnProcess(this)) return;
+		Game game = new Game();
+		game.Do("wait 1");
+		Assert.Equal(1, game.Times("[Chartboost] showing an interstitial"));
+		int received = game.Times("RaiseReceiveAdEvent");
+		game.Do("tap 10 710");
+		Assert.Equal(received + 2, game.Times("RaiseReceiveAdEvent"));
+		game.Do("tap 10 610");
+		Assert.Equal(2, game.Times("[Chartboost] showing an interstitial"));
+		Assert.True(AdCore.Instance.ShowVideo());
+		Assert.Contains("[AdColony] showing a video", game.Printed.ToString());
+	}
+
+	[Fact]
+	public void Share_posts_the_run_score_through_the_loaded_facebook()
+	{
+		if (Isolated.InOwnProcess(this)) return;
+		Game game = new Game();
+		Assert.Contains("FB init delegate", game.Printed.ToString());
+		game.StartRun();
+		string over = game.Do("wait 30");
+		game.Do("click Share");
+		Assert.Contains("[Facebook] feed post: My run - I just scored " + Game.Number(over, "GameOverScore") + " points!", game.Printed.ToString());
+	}
+
+	[Fact]
+	public void Promo_shows_until_clicked_once_also_after_a_restart_of_the_program()
+	{
+		if (Isolated.InOwnProcess(this)) return;
+		string saveFolder = Game.NewSaveFolder();
+		string first = Isolated.Host(saveFolder, 1, "click Play", "click AppGratis", "click AppGratis");
+		// What each command printed ends with the screen's state.
+		string[] steps = first.Split("\n> ");
+		Assert.EndsWith("AppGratisLabel=\"Free app of the day\"", steps[1].TrimEnd());
+		Assert.EndsWith("[TapToPlay] Hint=\"Tap to jump\"", steps[2].TrimEnd());
+		Assert.StartsWith("click AppGratis\nAppGratis is not clickable", steps[3]);
+
+		Game game = new Game(1, saveFolder);
+		Assert.DoesNotContain("AppGratis", game.Session.Status());
+		Assert.StartsWith("AppGratis is not clickable", game.Do("click AppGratis"));
+	}
+
+	[Fact]
+	public void One_click_per_showing_a_button_takes_one_click_until_its_panel_shows_again()
+	{
+		if (Isolated.InOwnProcess(this)) return;
+		Game game = new Game();
+		game.StartRun();
+		game.Do("wait 30");
+		Assert.StartsWith("[GameOver]", game.Do("click Share"));
+		Assert.StartsWith("Share is not clickable", game.Do("click Share"));
+		game.Do("click Restart", "wait 30");
+		Assert.StartsWith("[GameOver]", game.Do("click Share"));
+		Assert.Equal(2, game.Times("[Facebook] feed post"));
+	}
 }
