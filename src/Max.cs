@@ -373,7 +373,7 @@ public class Max : SingletonMonoBehaviour<Max> {
                     if (mCurrentBonuses[i-1] == null) {
                         mCurrentBonuses[i - 1] = mCurrentBonuses[i];
                         mCurrentBonuses[i] = null;
-                        mCurrentBonuses[i - 1].GoToX(50 - (HeartSpacing  * (i - 1)));
+                        mCurrentBonuses[i - 1].GoToX(50 + (HeartSpacing  * (i - 1)));
                     }
                 }                
             }            
