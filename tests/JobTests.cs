@@ -267,6 +267,7 @@ public class JobTests
 		Assert.StartsWith("[Pause] PauseScore=\"" + manager.Score + "\"", paused);
 		Assert.Equal(0, manager.ScrollingSpeed);
 		Assert.Equal(0, animation.timeScale);
+		Assert.False(AudioController.IsPlaying("FootSteps"));
 		Assert.Equal(paused, game.Do("wait 2"));
 
 		Assert.Contains("Countdown=\"3\"", game.Do("click Resume"));
@@ -277,6 +278,7 @@ public class JobTests
 		Assert.True(manager.GamePlaying);
 		Assert.Equal(speed, manager.ScrollingSpeed, 0.5f);
 		Assert.Equal(1.5f, animation.timeScale);
+		Assert.True(AudioController.IsPlaying("FootSteps"));
 		Assert.DoesNotContain("Countdown", game.Do("wait 1.1"));
 	}
 

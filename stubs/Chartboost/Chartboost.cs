@@ -44,16 +44,21 @@ namespace ChartboostSDK
 		public static event Action<CBLocation> didClickRewardedVideo;
 		public static event Action<CBLocation, int> didCompleteRewardedVideo;
 
-		public static void cacheInterstitial(CBLocation location)
+		private static void Cache(CBLocation location, Action<CBLocation> cached, Action<CBLocation, CBImpressionError> failed)
 		{
 			if (HasAd)
 			{
-				didCacheInterstitial?.Invoke(location);
+				cached?.Invoke(location);
 			}
 			else
 			{
-				didFailToLoadInterstitial?.Invoke(location, CBImpressionError.NoAdFound);
+				failed?.Invoke(location, CBImpressionError.NoAdFound);
 			}
+		}
+
+		public static void cacheInterstitial(CBLocation location)
+		{
+			Cache(location, didCacheInterstitial, didFailToLoadInterstitial);
 		}
 
 		public static void showInterstitial(CBLocation location)
@@ -68,14 +73,7 @@ namespace ChartboostSDK
 
 		public static void cacheRewardedVideo(CBLocation location)
 		{
-			if (HasAd)
-			{
-				didCacheRewardedVideo?.Invoke(location);
-			}
-			else
-			{
-				didFailToLoadRewardedVideo?.Invoke(location, CBImpressionError.NoAdFound);
-			}
+			Cache(location, didCacheRewardedVideo, didFailToLoadRewardedVideo);
 		}
 
 		public static void showRewardedVideo(CBLocation location)

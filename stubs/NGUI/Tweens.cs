@@ -118,42 +118,53 @@ public class TweenAlpha : UITweener
 	}
 }
 
-public class TweenScale : UITweener
+// What TweenScale and TweenPosition share: a Vector3 of the transform run from one value to another.
+public abstract class TweenVector3 : UITweener
 {
 	public Vector3 from;
 	public Vector3 to;
 
-	public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
+	protected abstract Vector3 value { get; set; }
+
+	protected static T Begin<T>(GameObject go, float duration, Vector3 target) where T : TweenVector3, new()
 	{
-		TweenScale tween = Begin<TweenScale>(go, duration);
-		tween.from = go.transform.localScale;
-		tween.to = scale;
+		T tween = Begin<T>(go, duration);
+		tween.from = tween.value;
+		tween.to = target;
 		tween.StartOrFinish();
 		return tween;
 	}
 
 	protected override void Sample(float factor)
 	{
-		transform.localScale = from + (to - from) * factor;
+		value = from + (to - from) * factor;
 	}
 }
 
-public class TweenPosition : UITweener
+public class TweenScale : TweenVector3
 {
-	public Vector3 from;
-	public Vector3 to;
+	protected override Vector3 value
+	{
+		get { return transform.localScale; }
+		set { transform.localScale = value; }
+	}
+
+	public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
+	{
+		return Begin<TweenScale>(go, duration, scale);
+	}
+}
+
+public class TweenPosition : TweenVector3
+{
+	protected override Vector3 value
+	{
+		get { return transform.localPosition; }
+		set { transform.localPosition = value; }
+	}
 
 	public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
 	{
-		TweenPosition tween = Begin<TweenPosition>(go, duration);
-		tween.from = go.transform.localPosition;
-		tween.to = pos;
-		tween.StartOrFinish();
-		return tween;
-	}
-
-	protected override void Sample(float factor)
-	{
-		transform.localPosition = from + (to - from) * factor;
+		return Begin<TweenPosition>(go, duration, pos);
 	}
 }

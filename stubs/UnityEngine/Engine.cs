@@ -250,7 +250,8 @@ namespace UnityEngine
 			}
 			foreach (Component component in new List<Component>(go.mComponents))
 			{
-				if (component is MonoBehaviour script && script.enabled && component)
+				// As in the engine, disabled scripts get messages too.
+				if (component is MonoBehaviour script && component)
 				{
 					Send(script, methodName, args);
 				}
