@@ -15,7 +15,7 @@ public class Scene
 
 	public readonly List<GameObject> Panels = new List<GameObject>();
 	public readonly List<UILabel> Labels = new List<UILabel>();
-	public GameObject Root;
+	private GameObject mRoot;
 
 	public static Scene Build()
 	{
@@ -26,16 +26,16 @@ public class Scene
 
 	private void Make()
 	{
-		Root = new GameObject("UI Root");
-		Root.SetActive(false);
-		UIRoot uiRoot = Root.AddComponent<UIRoot>();
+		mRoot = new GameObject("UI Root");
+		mRoot.SetActive(false);
+		UIRoot uiRoot = mRoot.AddComponent<UIRoot>();
 		// A 2560x1440 interface on the 1280x720 screen.
 		uiRoot.pixelSizeAdjustment = 2f;
 
-		GameObject managers = Make("Managers", Root);
-		GameObject max = Make("Max", Root, -1400, FloorLevel);
-		GameObject maxShadow = Make("MaxShadow", Root, -1400, FloorLevel - 70);
-		GameObject pool = Make("Pool", Root);
+		GameObject managers = Make("Managers", mRoot);
+		GameObject max = Make("Max", mRoot, -1400, FloorLevel);
+		GameObject maxShadow = Make("MaxShadow", mRoot, -1400, FloorLevel - 70);
+		GameObject pool = Make("Pool", mRoot);
 		GameObject intro = Panel("Intro");
 		GameObject tapToPlay = Panel("TapToPlay");
 		GameObject inGame = Panel("InGame");
@@ -85,7 +85,7 @@ public class Scene
 		managers.AddComponent<AdVideoFetcher>();
 		managers.AddComponent<AdTest>();
 		// FetchAndShow destroys the object that holds it once it has run.
-		Make("FetchAndShow", Root).AddComponent<FetchAndShow>();
+		Make("FetchAndShow", mRoot).AddComponent<FetchAndShow>();
 
 		// Max and his shadow, which moves beside him on the floor.
 		UISprite shadowSprite = maxShadow.AddComponent<UISprite>();
@@ -165,23 +165,23 @@ public class Scene
 		best.Label = Label("Best", gameOver, "", 0, 100);
 
 		// Buttons outside the panels.
-		GameObject appGratis = Button("AppGratis", Root, 1100, -600, false, null);
+		GameObject appGratis = Button("AppGratis", mRoot, 1100, -600, false, null);
 		appGratis.AddComponent<ShowIfAppGratis>();
 		Label("AppGratisLabel", appGratis, "Free app of the day", 0, 0);
 		Color grey = new Color(0.4f, 0.4f, 0.4f, 1f);
-		GameObject sound = Button("Sound", Root, 1180, -620, false, null);
+		GameObject sound = Button("Sound", mRoot, 1180, -620, false, null);
 		SoundButton soundButton = sound.AddComponent<SoundButton>();
 		soundButton.ThisButton = sound.AddComponent<UISprite>();
 		soundButton.DisabledColor = grey;
-		GameObject music = Button("Music", Root, 1060, -620, false, null);
+		GameObject music = Button("Music", mRoot, 1060, -620, false, null);
 		MusicButton musicButton = music.AddComponent<MusicButton>();
 		musicButton.ThisButton = music.AddComponent<UISprite>();
 		musicButton.DisabledColor = grey;
-		Make("FacebookLoader", Root).AddComponent<IOSFacebookLoader>();
+		Make("FacebookLoader", mRoot).AddComponent<IOSFacebookLoader>();
 
 		MakePool(pool);
 
-		Root.SetActive(true);
+		mRoot.SetActive(true);
 	}
 
 	private void MakePool(GameObject pool)
@@ -257,7 +257,7 @@ public class Scene
 
 	private GameObject Panel(string name)
 	{
-		GameObject panel = Make(name, Root);
+		GameObject panel = Make(name, mRoot);
 		Panels.Add(panel);
 		return panel;
 	}

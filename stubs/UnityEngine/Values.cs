@@ -66,11 +66,6 @@ namespace UnityEngine
 			t = Math.Clamp(t, 0f, 1f);
 			return a + (b - a) * t;
 		}
-
-		public override string ToString()
-		{
-			return "(" + x.ToString("0.0") + ", " + y.ToString("0.0") + ", " + z.ToString("0.0") + ")";
-		}
 	}
 
 	public struct Quaternion
