@@ -247,6 +247,23 @@ public class Scene
 		return scrollable;
 	}
 
+	/// <summary>
+	/// Sends a message to the scripts of every active object, as the engine sends its own.
+	/// </summary>
+	public void SendToAll(string message, object value)
+	{
+		SendToAll(mRoot.transform, message, value);
+	}
+
+	private static void SendToAll(Transform node, string message, object value)
+	{
+		node.gameObject.SendMessage(message, value);
+		foreach (Transform child in node)
+		{
+			SendToAll(child, message, value);
+		}
+	}
+
 	private static GameObject Make(string name, GameObject parent, float x = 0, float y = 0)
 	{
 		GameObject go = new GameObject(name);

@@ -46,9 +46,13 @@ public class Session
 		{
 			said = Click(words[1]);
 		}
+		else if (words.Length == 1 && words[0] == "background")
+		{
+			Background();
+		}
 		else
 		{
-			said = "unknown command: " + command + " (wait S, tap [X Y], click NAME, quit)";
+			said = "unknown command: " + command + " (wait S, tap [X Y], click NAME, background, quit)";
 		}
 		return said == "" ? Status() : said + "\n" + Status();
 	}
@@ -80,6 +84,13 @@ public class Session
 		button.SendMessage("OnClick");
 		Engine.Step(FrameTime);
 		return "";
+	}
+
+	// The player leaves the game and comes back; no frame runs while it is away.
+	public void Background()
+	{
+		Scene.SendToAll("OnApplicationPause", true);
+		Scene.SendToAll("OnApplicationPause", false);
 	}
 
 	/// <summary>

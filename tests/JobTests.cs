@@ -76,6 +76,9 @@ public class JobTests
 			if (messages.Count == 0 || messages[messages.Count - 1] != congrats.text) messages.Add(congrats.text);
 		}
 		Assert.Equal(new string[] { "", "Stay focused", "Whaou 1000m !", "Ahah not too bad", "It's insane 2500m !", "Jumping King 5000m !" }, messages);
+		// Leaving the game and coming back hides the message at once.
+		Assert.Contains("Congrats=\"Jumping King 5000m !\"", game.Do("wait 1"));
+		Assert.DoesNotContain("Congrats=", game.Do("background"));
 
 		string score = manager.Score.ToString();
 		game.Do("click PauseBtn");

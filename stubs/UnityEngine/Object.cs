@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's object model: Object, GameObject, Component, Behaviour,
-// MonoBehaviour and Transform, with only the members that the game's scripts and host/ call.
+// MonoBehaviour and Transform, with the members that the game's scripts and host/ call, and
+// GameObject.activeSelf, which the tests read the scene with.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -200,11 +201,6 @@ namespace UnityEngine
 		public Transform transform
 		{
 			get { return gameObject.transform; }
-		}
-
-		public string tag
-		{
-			get { return gameObject.tag; }
 		}
 
 		public Collider collider
