@@ -160,7 +160,7 @@ public class AdColonyVideoAdProvider : AAdProvider
 
     public override void Fetch()
     {
-        if (ReadyToShow) { RaiseReceiveAdEvent(string.Empty); return; }
+        if (ReadyToShow) { RaiseReceiveVideoAdEvent(string.Empty); return; }
         if (AdColony.IsVideoAvailable(zoneId)) RaiseReceiveVideoAdEvent(string.Empty);
         else RaiseFailToReceiveAdEvent(string.Empty);
     }
@@ -430,9 +430,9 @@ public class AdCore : MonoBehaviour
         }
         else
         {
-            // This shows directly and, unlike ShowInterstitial, leaves the fetched index set and
-            // starts no new fetch.
-            _interstitialProviders[0].Show();
+            // Provider 0 already has an ad: ShowInterstitial shows it, clears the index and fetches
+            // the next one.
+            ShowInterstitial();
         }
     }
 
@@ -457,10 +457,11 @@ public class AdCore : MonoBehaviour
             else
             {
                 // If no provider reported during the window, nothing is shown. The request is
-                // dropped either way.
-                if (_fetchedInterstitialIndex != -1)
-                    _interstitialProviders[_fetchedInterstitialIndex].Show();
+                // dropped either way, first, so that a report during the show's refetch shows no
+                // second ad.
                 _fetchAndShow = false;
+                if (_fetchedInterstitialIndex != -1)
+                    ShowInterstitial();
             }
         }
     }

@@ -21,10 +21,9 @@ public class UnityAdsVideoAdProvider : AAdProvider {
 
     public override void Fetch()
     {
-        // This branch raises the interstitial receive event, unlike the ready branch below that
-        // raises the video one.
+        // A video already marked ready is reported at once, like the ready branch below.
         if (ReadyToShow){
-            RaiseReceiveAdEvent(string.Empty);
+            RaiseReceiveVideoAdEvent(string.Empty);
         } else {
             if (Advertisement.isReady()) 
             {

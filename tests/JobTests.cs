@@ -370,6 +370,8 @@ public class JobTests
 		Game game = new Game();
 		game.Do("wait 1");
 		Assert.Equal(1, game.Times("[Chartboost] showing an interstitial"));
+		// FetchAndShow's ad, ready at once, is followed by the fetch of the next one.
+		Assert.Equal(1, game.Times("[Chartboost] showing an interstitial at Default" + System.Environment.NewLine + "RaiseReceiveAdEvent"));
 		int received = game.Times("RaiseReceiveAdEvent");
 		game.Do("tap 10 710");
 		Assert.Equal(received + 2, game.Times("RaiseReceiveAdEvent"));

@@ -66,14 +66,15 @@ public class RuleTests
 		// FetchAndShow asked at 0.4 s; only Unity Ads, the second network, has an interstitial.
 		game.Do("wait 20");
 		Assert.Equal(0, game.Times("[Unity Ads] showing an ad in zone pictureZone"));
+		// Chartboost has ads again before the wait ends: the ad shown fetches the next, one ad at a time.
+		Chartboost.HasAd = true;
 		game.Do("wait 1");
 		Assert.Equal(1, game.Times("[Unity Ads] showing an ad in zone pictureZone"));
+		Assert.Equal(0, game.Times("[Chartboost] showing an interstitial"));
 		Assert.True(AdCore.Instance.ShowVideo());
 		Assert.Equal(1, game.Times("[Unity Ads] showing an ad in zone default"));
 
-		// Once Chartboost has ads again, it comes first for both.
-		Chartboost.HasAd = true;
-		AdCore.Instance.FetchInterstitial();
+		// Chartboost comes first for both.
 		AdCore.Instance.FetchVideo();
 		Assert.True(AdCore.Instance.ShowInterstitial());
 		Assert.True(AdCore.Instance.ShowVideo());
