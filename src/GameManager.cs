@@ -275,11 +275,11 @@ public class GameManager : SingletonMonoBehaviour <GameManager>
     }
 
 	public void EnableDistanceBonus(){
-		StartCoroutine(EnableDistanceBonusRoutine());
+		StopCoroutine("EnableDistanceBonusRoutine");
+		StartCoroutine("EnableDistanceBonusRoutine");
 	}
 	/// <summary>
-	/// Doubles the distance score rate for 3 seconds; calls that overlap reset the factor to 1 when
-	/// the first one ends.
+	/// Doubles the distance score rate for 3 seconds; a new call restarts the 3 seconds.
 	/// </summary>
 	IEnumerator EnableDistanceBonusRoutine(){
 		mDistanceBonusFactor = 2f;

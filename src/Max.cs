@@ -245,7 +245,8 @@ public class Max : SingletonMonoBehaviour<Max> {
         }
         else if(collider.CompareTag("CoinBonus")) {
             AudioController.Play("Coin");
-            StartCoroutine(EnableCoinBonus());
+            StopCoroutine("EnableCoinBonus");
+            StartCoroutine("EnableCoinBonus");
 
             Bonus bonus = collider.transform.GetComponent<Bonus>();
             // Taking a bonus type already held reuses that slot and offset, so the timer refreshes

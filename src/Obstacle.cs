@@ -31,7 +31,7 @@ public class Obstacle : MonoBehaviour {
         // Set before recursing so neighbours that link back to this one do not explode it again.
         HasExploded = true;
 
-        float delay = 0.2f;
+        float delay = seconds + 0.2f;
         for(int i = 0; i < NearByObstacles.Length; i++) {
             if(NearByObstacles[i] != null) {
                 if (!NearByObstacles[i].HasExploded) {

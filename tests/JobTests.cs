@@ -183,9 +183,15 @@ public class JobTests
 		game.PutOnMax("CoinsTimesTwo");
 		game.PutOnMax("Coin");
 		Assert.Equal(2, Max.Instance.CoinCount);
-		game.Do("wait 3");
+		// A second one, 2 s in, counts from its own pick-up.
+		game.Do("wait 2");
+		game.PutOnMax("CoinsTimesTwo");
+		game.Do("wait 1.5");
 		game.PutOnMax("Coin");
-		Assert.Equal(3, Max.Instance.CoinCount);
+		Assert.Equal(4, Max.Instance.CoinCount);
+		game.Do("wait 1.5");
+		game.PutOnMax("Coin");
+		Assert.Equal(5, Max.Instance.CoinCount);
 
 		int before = manager.Score;
 		game.Do("wait 2");
