@@ -22,7 +22,7 @@ public class CongratsLabel : SingletonMonoBehaviour<CongratsLabel>
 	
 	void Update()
 	{
-		int score = SingletonMonoBehaviour<GameManager>.Instance.Score;
+		int score = GameManager.Instance.Score;
 		
 		// Only one branch runs per frame; because 1500 is tested before 1000, a single frame jump
 		// from below 1000 to 1500 or more shows only the 1500 message.

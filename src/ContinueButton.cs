@@ -12,7 +12,7 @@ public class ContinueButton : MonoBehaviour
 
     void OnEnable()
     {
-        if (AdCore.Instance.IsVideoAvailable() && SingletonMonoBehaviour<GameManager>.Instance.NumberOfContinue < 1)
+        if (AdCore.Instance.IsVideoAvailable() && GameManager.Instance.NumberOfContinue < 1)
         {
             // With the continue shown, restart and share move outward to make room; otherwise they
             // sit closer together.

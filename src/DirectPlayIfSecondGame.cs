@@ -14,7 +14,7 @@ public class DirectPlayIfSecondGame : MonoBehaviour
 
 	void OnEnable()
 	{
-		SingletonMonoBehaviour<UISingleton>.Instance.TapToPlayLabel.text = "Tap to jump";
+		UISingleton.Instance.TapToPlayLabel.text = "Tap to jump";
 		
 		bool firstTimePlaying = true;
 		

@@ -36,11 +36,11 @@ public class GameManager : SingletonMonoBehaviour <GameManager>
     {
         get
         {
-            return SingletonMonoBehaviour<GameManager>.Instance.ScrollingSpeed;
+            return GameManager.Instance.ScrollingSpeed;
         }
         set
         {
-            SingletonMonoBehaviour<GameManager>.Instance.ScrollingSpeed = value;
+            GameManager.Instance.ScrollingSpeed = value;
         }
     }
 

@@ -8,11 +8,11 @@ public class IntroScreen : MonoBehaviour
 {
 	void Update()
 	{
-		SingletonMonoBehaviour<Max>.Instance.IsInIntroductionMode = true;
+		Max.Instance.IsInIntroductionMode = true;
 	}
 	
 	void OnDisable()
 	{
-		SingletonMonoBehaviour<Max>.Instance.IsInIntroductionMode = false;
+		Max.Instance.IsInIntroductionMode = false;
 	}
 }

@@ -48,13 +48,13 @@ public class Jump : SingletonMonoBehaviour<Jump> {
         Shadow.alpha = 1.0f - yDiff * ShadowAlphaFactor;
 
         // Shadow still updates while paused so it stays in sync; only input and motion stop.
-        if (SingletonMonoBehaviour<GameManager>.Instance.GamePaused) {
+        if (GameManager.Instance.GamePaused) {
             return;
         }
 
         // Taps in the top-left corner (x under 15%, y over 75% of the screen) are ignored so
         // pressing pause does not also jump.
-        if (Input.GetMouseButtonDown(0) && IsNotTouchingPauseBtn() && SingletonMonoBehaviour<GameManager>.Instance.GamePlaying) {
+        if (Input.GetMouseButtonDown(0) && IsNotTouchingPauseBtn() && GameManager.Instance.GamePlaying) {
             DoJump();
         }
         
@@ -69,7 +69,7 @@ public class Jump : SingletonMonoBehaviour<Jump> {
 			if(mCachedTransform.localPosition.y < mYCache) {
                 // No footstep sound when landing after death, since JumpDie also uses this landing
                 // path.
-                if (!SingletonMonoBehaviour<Max>.Instance.IsDead) {
+                if (!Max.Instance.IsDead) {
                     AudioController.Play("FootSteps");
                 }
 				mVerticalVelocity = 0.0f;
@@ -78,7 +78,7 @@ public class Jump : SingletonMonoBehaviour<Jump> {
 				// Snaps back to the floor Y and resets the click count so the next tap is a fresh
 				// first jump.
 				mCachedTransform.localPosition = new Vector3(mCachedTransform.localPosition.x, mYCache, 0.0f);
-                SingletonMonoBehaviour<Max>.Instance.RunningAnimation();
+                Max.Instance.RunningAnimation();
 			}
 		}   
     }
@@ -93,16 +93,16 @@ public class Jump : SingletonMonoBehaviour<Jump> {
             mClickCount++;
 			if(mClickCount == 1) {
                 mVerticalVelocity = JumpForce;
-                SingletonMonoBehaviour<Max>.Instance.JumpAnimation();
-                if (SingletonMonoBehaviour<UISingleton>.Instance.TapToPlayScreen.gameObject.activeInHierarchy && !SingletonMonoBehaviour<UISingleton>.Instance.PreventMaxToJump) {
-                    SingletonMonoBehaviour<UISingleton>.Instance.TapToPlayLabel.text = "Double tap to jump higher";
+                Max.Instance.JumpAnimation();
+                if (UISingleton.Instance.TapToPlayScreen.gameObject.activeInHierarchy && !UISingleton.Instance.PreventMaxToJump) {
+                    UISingleton.Instance.TapToPlayLabel.text = "Double tap to jump higher";
                 }
             }
 		   	else {
                 // A double jump on the tap-to-play screen switches it, after the first jump
                 // changed its hint text.
-                if (SingletonMonoBehaviour<UISingleton>.Instance.TapToPlayScreen.gameObject.activeInHierarchy) {
-                    SingletonMonoBehaviour<UISingleton>.Instance.TapToPlayScreen.Switch();                    
+                if (UISingleton.Instance.TapToPlayScreen.gameObject.activeInHierarchy) {
+                    UISingleton.Instance.TapToPlayScreen.Switch();                    
                 }
                 mVerticalVelocity = JumpForce * SecondJumpMultiplicator;
             }

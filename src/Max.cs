@@ -54,7 +54,7 @@ public class Max : SingletonMonoBehaviour<Max> {
 	void Update () {
         // Skips movement while airborne (more than 1 unit above the floor), so the intro walk
         // stops during random jumps.
-        if (IsDead || SingletonMonoBehaviour<GameManager>.Instance.GamePaused || mCachedTransform.localPosition.y > mFloorPositionY + 1.0f) {
+        if (IsDead || GameManager.Instance.GamePaused || mCachedTransform.localPosition.y > mFloorPositionY + 1.0f) {
             return;
         }
 
@@ -67,7 +67,7 @@ public class Max : SingletonMonoBehaviour<Max> {
             }
             // After walking past 1.5 screen widths in UI units, the runner is put back at its
             // hidden start to loop the intro.
-            if(mCachedTransform.localPosition.x > Screen.width * SingletonMonoBehaviour<UISingleton>.Instance.Root.pixelSizeAdjustment * 1.5f) {
+            if(mCachedTransform.localPosition.x > Screen.width * UISingleton.Instance.Root.pixelSizeAdjustment * 1.5f) {
                 ResetMax();
             }
         }
@@ -90,7 +90,7 @@ public class Max : SingletonMonoBehaviour<Max> {
     }
 
     public void IntroduceMax(float introductionTime) {
-        if (SingletonMonoBehaviour<GameManager>.Instance.GamePlaying) {
+        if (GameManager.Instance.GamePlaying) {
             AudioController.Play("FootSteps");
         }
         // Zero time places the runner instantly; any other value eases it in, and the value itself
@@ -143,12 +143,12 @@ public class Max : SingletonMonoBehaviour<Max> {
         // Bonus slots are replaced with a fresh empty array; held bonus objects are not despawned
         // here.
         mCurrentBonuses = new Bonus[3];
-        SingletonMonoBehaviour<CoinLabelSingleton>.Instance.SetCoin(CoinCount);
+        CoinLabelSingleton.Instance.SetCoin(CoinCount);
     }
 
     public void PauseAnimation() {
         // Already paused: skip so the stored time scale is not overwritten with 0.
-        if (SingletonMonoBehaviour<GameManager>.Instance.GamePaused) {
+        if (GameManager.Instance.GamePaused) {
             return;
         }
         mAnimationTimeScaleOnPause = mSkeletonAnimation.timeScale;
@@ -197,7 +197,7 @@ public class Max : SingletonMonoBehaviour<Max> {
             AudioController.Play("Explosion");
             collider.transform.GetComponent<Obstacle>().Explode();
         }
-        if (!SingletonMonoBehaviour<GameManager>.Instance.GamePlaying) {
+        if (!GameManager.Instance.GamePlaying) {
             return;
         }
         if (collider.CompareTag("Obstacle") && !mIsInvicible) {
@@ -217,7 +217,7 @@ public class Max : SingletonMonoBehaviour<Max> {
                 
             }
             else {
-                SingletonMonoBehaviour<GameManager>.Instance.StopGame();
+                GameManager.Instance.StopGame();
                 mJump.JumpDie();
                 StartCoroutine(DieBack());
             }
@@ -230,7 +230,7 @@ public class Max : SingletonMonoBehaviour<Max> {
                 CoinCount++;
             }
             collider.GetComponent<Bonus>().Despawn();
-            SingletonMonoBehaviour<CoinLabelSingleton>.Instance.SetCoin(CoinCount);
+            CoinLabelSingleton.Instance.SetCoin(CoinCount);
 
         }
         else if(collider.CompareTag("Heart")) {
@@ -266,7 +266,7 @@ public class Max : SingletonMonoBehaviour<Max> {
         }
         else if (collider.CompareTag("DistanceBonus")) {
             AudioController.Play("Coin");
-            SingletonMonoBehaviour<GameManager>.Instance.EnableDistanceBonus();
+            GameManager.Instance.EnableDistanceBonus();
 
             Bonus bonus = collider.transform.GetComponent<Bonus>();
             int index = ContainsBonus(bonus);
@@ -285,7 +285,7 @@ public class Max : SingletonMonoBehaviour<Max> {
             AudioController.Play("Coin");
             // Set before the bonus goes active, so this pickup is not turned into a coin.
             collider.transform.GetComponent<ShouldTransformToCoin>().Active = false;
-            SingletonMonoBehaviour<ObstacleManager>.Instance.EnableObstacleBonus();
+            ObstacleManager.Instance.EnableObstacleBonus();
 
             Bonus bonus = collider.transform.GetComponent<Bonus>();
             int index = ContainsBonus(bonus);            

@@ -6,6 +6,6 @@ using UnityEngine;
 public class MaxJumpOnClick : MonoBehaviour {
 
     private void OnClick() {
-        SingletonMonoBehaviour<Max>.Instance.Jump();
+        Max.Instance.Jump();
     }
 }

@@ -10,7 +10,7 @@ public class MusicButton : MonoBehaviour
 
     void Awake()
     {
-		if(SingletonMonoBehaviour<Params>.Instance.MusicEnabled)
+		if(Params.Instance.MusicEnabled)
 		{
 			ThisButton.color = Color.white;
 		}
@@ -22,7 +22,7 @@ public class MusicButton : MonoBehaviour
 
     void OnClick()
     {
-        SingletonMonoBehaviour<Params>.Instance.MusicEnabled = !SingletonMonoBehaviour<Params>.Instance.MusicEnabled;
+        Params.Instance.MusicEnabled = !Params.Instance.MusicEnabled;
         
         Awake();
     }

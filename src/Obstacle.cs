@@ -53,7 +53,7 @@ public class Obstacle : MonoBehaviour {
         NearByObstacles[1] = null;
         JMHelper.Despawn("Pool", transform);
         if (Coin != null) {
-            Coin.PositionShadow(SingletonMonoBehaviour<ObstacleManager>.Instance.FloorLevelForShadow);
+            Coin.PositionShadow(ObstacleManager.Instance.FloorLevelForShadow);
             Coin = null;
         }
         if (IsOnTheFloor) {

@@ -75,7 +75,7 @@ public class ObstacleManager : SingletonMonoBehaviour<ObstacleManager>
             return;
         }
 
-		if (SingletonMonoBehaviour<GameManager>.Instance.GamePlaying)
+		if (GameManager.Instance.GamePlaying)
 		{
             mNextObstacleIn -= Time.deltaTime;
             mLastObjectWas += Time.deltaTime;
@@ -139,7 +139,7 @@ public class ObstacleManager : SingletonMonoBehaviour<ObstacleManager>
 			obstacleBonusSprite.depth = 51;
 			// Half the screen width in NGUI units plus half the sprite puts it just past the right
 			// edge.
-			float xBonus = Screen.width * SingletonMonoBehaviour<UISingleton>.Instance.Root.pixelSizeAdjustment * 0.5f + obstacleBonusSprite.width * 0.5f;
+			float xBonus = Screen.width * UISingleton.Instance.Root.pixelSizeAdjustment * 0.5f + obstacleBonusSprite.width * 0.5f;
 			obstacleBonusTransform.localPosition = new Vector3(xBonus, FloorLevel, 0.0f);
 			
 			mNextObstacleIn = Random.Range(ClosestObstacleTime, FarthestObstacleTime);
@@ -159,7 +159,7 @@ public class ObstacleManager : SingletonMonoBehaviour<ObstacleManager>
 		// Range(0, N+1) yields 0..N, so both 0 and N hit: with N = 6 that is 2 chances in 7.
 		// Moving obstacles only appear past DistanceForMovingObstacle score.
 		if(Random.Range(0,RandomMovingObstacle+1) % RandomMovingObstacle == 0
-			&& SingletonMonoBehaviour<GameManager>.Instance.Score > DistanceForMovingObstacle)
+			&& GameManager.Instance.Score > DistanceForMovingObstacle)
 		{
 			Debug.Log("MOVING OBSTACLE");
             movingObstacle = true;
@@ -182,7 +182,7 @@ public class ObstacleManager : SingletonMonoBehaviour<ObstacleManager>
 		obstacleTransform1 = GetObstacle(obstacle);
 		UISprite obstacleSprite = obstacleTransform1.GetComponent<UISprite>();
 		obstacleSprite.depth = 51;
-		float x = Screen.width * SingletonMonoBehaviour<UISingleton>.Instance.Root.pixelSizeAdjustment * 0.5f + obstacleSprite.width * 0.5f;
+		float x = Screen.width * UISingleton.Instance.Root.pixelSizeAdjustment * 0.5f + obstacleSprite.width * 0.5f;
 		// Rolling obstacles sit 35 units higher than the floor.
 		obstacleTransform1.localPosition = new Vector3(x, FloorLevel + (rolling ? 35 : 0), 0.0f);
 		PositionShadow(obstacleTransform1);
@@ -384,7 +384,7 @@ public class ObstacleManager : SingletonMonoBehaviour<ObstacleManager>
 		Transform heartBonusTransform = JMHelper.SpawnFromPool("Pool", "Heart");
 		UISprite heartBonusSprite = heartBonusTransform.GetComponent<SingleScrollable>().Sprite;
 		heartBonusSprite.depth = 53;		
-		float xBonus = Screen.width * SingletonMonoBehaviour<UISingleton>.Instance.Root.pixelSizeAdjustment * 0.5f + heartBonusSprite.width * 0.5f;
+		float xBonus = Screen.width * UISingleton.Instance.Root.pixelSizeAdjustment * 0.5f + heartBonusSprite.width * 0.5f;
 		
 		mNextHeartIn = Random.Range(HeartMinTime, HeartMaxTime);
 		
@@ -401,7 +401,7 @@ public class ObstacleManager : SingletonMonoBehaviour<ObstacleManager>
 		Transform coinBonusTransform = JMHelper.SpawnFromPool("Pool", "CoinsTimesTwo");
 		UISprite coinBonusSprite = coinBonusTransform.GetComponent<SingleScrollable>().Sprite;
 		coinBonusSprite.depth = 53;		
-		float xBonus = Screen.width * SingletonMonoBehaviour<UISingleton>.Instance.Root.pixelSizeAdjustment * 0.5f + coinBonusSprite.width * 0.5f;		
+		float xBonus = Screen.width * UISingleton.Instance.Root.pixelSizeAdjustment * 0.5f + coinBonusSprite.width * 0.5f;		
 		
 		mNextCoinBonusIn = Random.Range(CoinBonusMinTime, CoinBonusMaxTime);
 
@@ -418,7 +418,7 @@ public class ObstacleManager : SingletonMonoBehaviour<ObstacleManager>
 		Transform distanceBonusTransform = JMHelper.SpawnFromPool("Pool", "DistanceTimesTwo");
 		UISprite distanceBonusSprite = distanceBonusTransform.GetComponent<SingleScrollable>().Sprite;
 		distanceBonusSprite.depth = 53;		
-		float xBonus = Screen.width * SingletonMonoBehaviour<UISingleton>.Instance.Root.pixelSizeAdjustment * 0.5f + distanceBonusSprite.width * 0.5f;
+		float xBonus = Screen.width * UISingleton.Instance.Root.pixelSizeAdjustment * 0.5f + distanceBonusSprite.width * 0.5f;
 		
 		mNextDistanceBonusIn = Random.Range(DistanceBonusMinTime, DistanceBonusMaxTime);
 		

@@ -7,6 +7,6 @@ public class PauseBtn : MonoBehaviour
 {
 	void OnClick()
 	{
-		SingletonMonoBehaviour<GameManager>.Instance.PauseGame();
+		GameManager.Instance.PauseGame();
 	}
 }

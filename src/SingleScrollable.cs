@@ -31,11 +31,11 @@ public class SingleScrollable : MonoBehaviour
         {
             // Despawn point is the left screen edge minus half the object width; Width is used
             // when no sprite is set.
-            mDespawnPosition = -Sprite.width * 0.5f - Screen.width * SingletonMonoBehaviour<UISingleton>.Instance.Root.pixelSizeAdjustment * 0.5f;
+            mDespawnPosition = -Sprite.width * 0.5f - Screen.width * UISingleton.Instance.Root.pixelSizeAdjustment * 0.5f;
         }
         else
         {
-            mDespawnPosition = -Width * 0.5f - Screen.width * SingletonMonoBehaviour<UISingleton>.Instance.Root.pixelSizeAdjustment * 0.5f;
+            mDespawnPosition = -Width * 0.5f - Screen.width * UISingleton.Instance.Root.pixelSizeAdjustment * 0.5f;
         }
 		
 		mCachedTransform = transform;
@@ -44,7 +44,7 @@ public class SingleScrollable : MonoBehaviour
 
 	void Update()
 	{
-        if (SingletonMonoBehaviour<GameManager>.Instance.ScrollingEnabled && Active)
+        if (GameManager.Instance.ScrollingEnabled && Active)
         {
             // Once a flying object passes XToFly it also eases its height toward zero while
             // scrolling.

@@ -10,7 +10,7 @@ public class SoundButton : MonoBehaviour
 	
     void Awake()
     {
-		if(SingletonMonoBehaviour<Params>.Instance.SoundEnabled)
+		if(Params.Instance.SoundEnabled)
 		{
             ThisButton.color = Color.white;
 		}
@@ -22,7 +22,7 @@ public class SoundButton : MonoBehaviour
 
     void OnClick()
     {
-        SingletonMonoBehaviour<Params>.Instance.SoundEnabled = !SingletonMonoBehaviour<Params>.Instance.SoundEnabled;
+        Params.Instance.SoundEnabled = !Params.Instance.SoundEnabled;
         
         Awake();
     }

@@ -9,13 +9,13 @@ public class StartGame : MonoBehaviour
 	void OnEnable()
 	{
 		collider.enabled = true;
-		SingletonMonoBehaviour<GameManager>.Instance.ScrollingSpeed = SingletonMonoBehaviour<GameManager>.Instance.MinScrollingSpeed;
+		GameManager.Instance.ScrollingSpeed = GameManager.Instance.MinScrollingSpeed;
 
 		AdCore.Instance.FetchInterstitial();
         AdCore.Instance.FetchVideo();
 
-        SingletonMonoBehaviour<Max>.Instance.ResetMax();
-        SingletonMonoBehaviour<Max>.Instance.IntroduceMax(1.75f);
+        Max.Instance.ResetMax();
+        Max.Instance.IntroduceMax(1.75f);
 	}
 
 	void OnDisable()
@@ -23,9 +23,9 @@ public class StartGame : MonoBehaviour
 		collider.enabled = false;
 		
 		// The existence check avoids starting the game while objects are torn down at shutdown.
-		if(SingletonMonoBehaviour<GameManager>.DoesInstanceExist() != null)
+		if(GameManager.DoesInstanceExist() != null)
 		{
-			SingletonMonoBehaviour<GameManager>.Instance.StartGame();
+			GameManager.Instance.StartGame();
 		}
 	}
 }
