@@ -380,7 +380,6 @@ public class ObstacleManager : SingletonMonoBehaviour<ObstacleManager>
 	
 	private void SpawnHeart()
 	{		
-		bool invisible = false;
 		Transform heartBonusTransform = JMHelper.SpawnFromPool("Pool", "Heart");
 		UISprite heartBonusSprite = heartBonusTransform.GetComponent<SingleScrollable>().Sprite;
 		heartBonusSprite.depth = 53;		
@@ -397,7 +396,6 @@ public class ObstacleManager : SingletonMonoBehaviour<ObstacleManager>
 	
 	private void SpawnCoinBonus()
 	{
-		bool invisible = false;
 		Transform coinBonusTransform = JMHelper.SpawnFromPool("Pool", "CoinsTimesTwo");
 		UISprite coinBonusSprite = coinBonusTransform.GetComponent<SingleScrollable>().Sprite;
 		coinBonusSprite.depth = 53;		
@@ -414,7 +412,6 @@ public class ObstacleManager : SingletonMonoBehaviour<ObstacleManager>
 	
 	private void SpawnDistanceBonus()
 	{		
-		bool invisible = false;
 		Transform distanceBonusTransform = JMHelper.SpawnFromPool("Pool", "DistanceTimesTwo");
 		UISprite distanceBonusSprite = distanceBonusTransform.GetComponent<SingleScrollable>().Sprite;
 		distanceBonusSprite.depth = 53;		
