@@ -5,7 +5,7 @@ using UnityEngine.Advertisements;
 using Xunit;
 
 /// <summary>
-/// The rules that the jobs rest on, with the branches and error paths where faults would hide.
+/// The rules that play rests on, with the branches and error paths where faults would hide.
 /// </summary>
 public class RuleTests
 {

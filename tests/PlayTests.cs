@@ -4,9 +4,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test for each of the game's jobs, played through host/'s scene as a player plays it.
+/// One test for each thing a player does in the game, played through host/'s scene as a player
+/// plays it.
 /// </summary>
-public class JobTests
+public class PlayTests
 {
 	[Fact]
 	public void Title_max_walks_jumps_and_starts_over_and_an_interstitial_shows()
