@@ -190,7 +190,7 @@ public class AdColonyVideoAdProvider : AAdProvider
     /// </summary>
     private void OnVideoFinished(bool isFinished)
     {
-        RaiseFinishedVideoAdEvent("videoClosed");
+        RaiseFinishedVideoAdEvent(AdCore.VideoClosed);
     }
 }
 

@@ -60,7 +60,7 @@ public class ChartBoostVideoAdProvider : AAdProvider {
     /// </summary>
     void Chartboost_didCloseRewardedVideo(CBLocation obj)
     {
-        RaiseCloseEvent("videoClosed");
+        RaiseCloseEvent(AdCore.VideoClosed);
     }
 
     void Chartboost_didCacheRewardedVideo(CBLocation obj)
@@ -79,6 +79,6 @@ public class ChartBoostVideoAdProvider : AAdProvider {
     /// </summary>
     void Chartboost_didCompleteRewardedVideo(CBLocation obj, int obj2)
     {
-        RaiseFinishedVideoAdEvent("videoCompleted");
+        RaiseFinishedVideoAdEvent(AdCore.VideoCompleted);
     }
 }

@@ -53,7 +53,7 @@ public class UnityAdsVideoAdProvider : AAdProvider {
     {
         if (result == ShowResult.Finished)
         {
-            RaiseFinishedVideoAdEvent("videoClosed");
+            RaiseFinishedVideoAdEvent(AdCore.VideoClosed);
         }
         else if (result == ShowResult.Failed)
         {
@@ -61,8 +61,8 @@ public class UnityAdsVideoAdProvider : AAdProvider {
         }
         else if (result == ShowResult.Skipped)
         {
-            RaiseDismissEvent("videoCompleted");
-            RaiseFinishedVideoAdEvent("videoClosed");
+            RaiseDismissEvent(AdCore.VideoCompleted);
+            RaiseFinishedVideoAdEvent(AdCore.VideoClosed);
         }
     }
 }
